@@ -367,7 +367,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                                 }
                                 for (int k = 0; k < item.realizedObject.bodyChunks.Length; k++)
                                 {
-                                    item.realizedObject.firstChunk.HardSetPosition(item.realizedObject.firstChunk.pos + dir * 10f + Vector2.up * (float)k);
+                                    item.realizedObject.bodyChunks[k].HardSetPosition(item.realizedObject.bodyChunks[k].pos + dir * 10f + Vector2.up * (float)k);
                                 }
                                 if (DataManager.configged[type_ind].extraData[spitInd] == "DartMaggot")
                                 {

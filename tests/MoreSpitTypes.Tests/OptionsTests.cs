@@ -40,6 +40,8 @@ public class OptionsTests
     {
         DataManager.extraKeys.Clear();
         foreach (LizardData liz in DataManager.configged) liz.extraData.Clear();
+        Data("RedLizard").spit = true;
+        Data("GreenLizard").spit = false;
 
         string[] keys = { "SpitType", "SpitSpeed", "SpitLifeTime", "SpitForce", "SpitCapacity", "OtherKey" };
         Assert.Equal(new[] { "Spit", "12", "0", "40", "0", "OtherKey" }, keys.Select(key => Extra("RedLizard", key)));
