@@ -38,14 +38,27 @@ public static class SpitDemo
         Lizard lizard = PutLizard(breed, 100f);
         Console.WriteLine($"A {breed} at {lizard.firstChunk.pos} aims at {lizard.AI.redSpitAI.aim}.");
         var inRoom = new HashSet<UpdatableAndDeletable> { lizard };
+        var died = new HashSet<Creature>();
+        int spits = 0;
         for (int update = 1; update <= 100; update++)
         {
             lizard.room.Update();
             foreach (UpdatableAndDeletable thing in lizard.room.updateList.Where(inRoom.Add))
+            {
+                spits++;
                 Console.WriteLine($"{update,3}: " + (thing is PhysicalObject obj
                     ? $"{obj.GetType().Name} {(obj is Creature creature ? creature.Template.type : obj.abstractPhysicalObject.type)} at {obj.firstChunk.pos} moving {obj.firstChunk.vel}"
                     : $"{thing.GetType().Name} at {(thing as LizardSpit)?.pos} moving {(thing as LizardSpit)?.vel}"));
+            }
+            foreach (Creature creature in lizard.room.updateList.OfType<Creature>().Where(creature => creature.dead && died.Add(creature)))
+                Console.WriteLine($"{update,3}: {creature.Template.type} dies");
+            foreach (UpdatableAndDeletable thing in inRoom.Where(thing => thing.slatedForDeletetion).ToList())
+            {
+                inRoom.Remove(thing);
+                Console.WriteLine($"{update,3}: {thing.GetType().Name} leaves the room");
+            }
         }
+        Console.WriteLine($"{spits} spits in 100 updates");
     }
 
     // BepInEx creates the plug-in and Unity calls its Awake; the game, with More Slugcats on, starts its world.
