@@ -129,7 +129,11 @@ public class Room
     public void PlaySound(SoundID soundId, Vector2 pos) { }
     public Vector2 MiddleOfTile(IntVector2 tile) => new(tile.x * 20f + 10f, tile.y * 20f + 10f);
     public IntVector2 GetTilePosition(Vector2 pos) => new((int)System.Math.Floor(pos.x / 20f), (int)System.Math.Floor(pos.y / 20f));
-    public WorldCoordinate GetWorldCoordinate(Vector2 pos) => new(abstractRoom.index, GetTilePosition(pos).x, GetTilePosition(pos).y, -1);
+    public WorldCoordinate GetWorldCoordinate(Vector2 pos)
+    {
+        IntVector2 tile = GetTilePosition(pos);
+        return new(abstractRoom.index, tile.x, tile.y, -1);
+    }
 }
 
 public class UpdatableAndDeletable
@@ -517,7 +521,12 @@ namespace RWCustom
 
     public static class Custom
     {
-        public static Vector2 DirVec(Vector2 a, Vector2 b) => (b - a).magnitude > 0f ? (b - a) / (b - a).magnitude : new Vector2(0f, 0f);
+        public static Vector2 DirVec(Vector2 a, Vector2 b)
+        {
+            Vector2 difference = b - a;
+            float length = difference.magnitude;
+            return length > 0f ? difference / length : new Vector2(0f, 0f);
+        }
         public static float ClampedRandomVariation(float baseValue, float maxDeviation, float k) =>
             Mathf.Clamp(baseValue + ((float)System.Random.Shared.NextDouble() * 2f - 1f) * maxDeviation, 0f, 1f);
     }
