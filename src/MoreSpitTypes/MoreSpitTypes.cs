@@ -263,7 +263,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                             {
                                 item = new VultureMask.AbstractVultureMask(self.room.world, null, self.coord, self.room.game.GetNewID(), self.room.game.GetNewID().number, false);
                             }
-                            else if (DataManager.configged[type_ind].extraData[spitInd] == "Pearl")
+                            else if (DataManager.configged[type_ind].extraData[spitInd] == "DataPearl")
                             {
                                 item = new DataPearl.AbstractDataPearl(self.room.world, new AbstractType(DataManager.configged[type_ind].extraData[spitInd], false), null, self.coord, self.room.game.GetNewID(), -1, -1, null, DataPearl.AbstractDataPearl.DataPearlType.Misc);
                             }

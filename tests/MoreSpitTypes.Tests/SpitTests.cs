@@ -59,6 +59,15 @@ public class SpitTests
     }
 
     [Fact]
+    public void DataPearlGivesADataPearl()
+    {
+        Host.Configure("RedLizard", "DataPearl");
+        var spat = Assert.Single(Host.Run(SpitDemo.PutLizard("RedLizard", 100f), 1));
+
+        Assert.IsType<DataPearl.AbstractDataPearl>(((PhysicalObject)spat).abstractPhysicalObject);
+    }
+
+    [Fact]
     public void NoneOrDontOverrideSpitsNothingThroughTheMod()
     {
         Host.Configure("RedLizard", "None");
