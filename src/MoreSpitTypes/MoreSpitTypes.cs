@@ -221,9 +221,9 @@ public class MoreSpitTypes : BaseUnityPlugin
                 }
                 if (!self.AI.UnpleasantFallRisk(self.room.GetTilePosition(self.mainBodyChunk.pos)))
                 {
-                    self.mainBodyChunk.vel += Custom.DirVec(self.mainBodyChunk.pos, pos.Value) * 4f * (float)self.LegsGripping;
-                    self.bodyChunks[1].vel -= Custom.DirVec(self.mainBodyChunk.pos, pos.Value) * 2f * (float)self.LegsGripping;
-                    self.bodyChunks[2].vel -= Custom.DirVec(self.mainBodyChunk.pos, pos.Value) * 2f * (float)self.LegsGripping;
+                    self.mainBodyChunk.vel += Custom.DirVec(self.mainBodyChunk.pos, pos.Value) * 4f * self.LegsGripping;
+                    self.bodyChunks[1].vel -= Custom.DirVec(self.mainBodyChunk.pos, pos.Value) * 2f * self.LegsGripping;
+                    self.bodyChunks[2].vel -= Custom.DirVec(self.mainBodyChunk.pos, pos.Value) * 2f * self.LegsGripping;
                 }
                 if (self.AI.redSpitAI.delay < 1)
                 {
@@ -367,7 +367,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                                 }
                                 for (int k = 0; k < item.realizedObject.bodyChunks.Length; k++)
                                 {
-                                    item.realizedObject.bodyChunks[k].HardSetPosition(item.realizedObject.bodyChunks[k].pos + dir * 10f + Vector2.up * (float)k);
+                                    item.realizedObject.bodyChunks[k].HardSetPosition(item.realizedObject.bodyChunks[k].pos + dir * 10f + Vector2.up * k);
                                 }
                                 if (DataManager.configged[type_ind].extraData[spitInd] == "DartMaggot")
                                 {
@@ -393,7 +393,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                                     (item.realizedObject as MoreSlugcats.FireEgg).Tossed(self);
                                     for (int k = 0; k < item.realizedObject.bodyChunks.Length; k++)
                                     {
-                                        item.realizedObject.bodyChunks[k].vel = dir * (float)spit_force;
+                                        item.realizedObject.bodyChunks[k].vel = dir * spit_force;
                                     }
                                 }
                                 else if (DataManager.configged[type_ind].extraData[spitInd] == "VultureGrub")
@@ -401,7 +401,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                                     (item.realizedObject as VultureGrub).InitiateSignal();
                                     for (int k = 0; k < item.realizedObject.bodyChunks.Length; k++)
                                     {
-                                        item.realizedObject.bodyChunks[k].vel = dir * (float)spit_force;
+                                        item.realizedObject.bodyChunks[k].vel = dir * spit_force;
                                     }
                                 }
                                 else if (!(item.realizedObject is Weapon))
@@ -412,7 +412,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                                     }
                                     for (int k = 0; k < item.realizedObject.bodyChunks.Length; k++)
                                     {
-                                        item.realizedObject.bodyChunks[k].vel = dir * (float)spit_force;
+                                        item.realizedObject.bodyChunks[k].vel = dir * spit_force;
                                     }
                                 }
                                 else
@@ -424,8 +424,8 @@ public class MoreSpitTypes : BaseUnityPlugin
                                             MakeSpearNeedle(item.realizedObject as Spear);
                                         }
                                         Weapon weapon = item.realizedObject as Weapon;
-                                        weapon.Thrown(self, self.mainBodyChunk.pos + dir * 50f, new Vector2?(self.mainBodyChunk.pos - dir * 5f), new IntVector2((int)Mathf.Sign(dir.x), 0), 1.3f, true);
-                                        weapon.firstChunk.vel = dir * (float)spit_force;
+                                        weapon.Thrown(self, self.mainBodyChunk.pos + dir * 50f, self.mainBodyChunk.pos - dir * 5f, new IntVector2((int)Mathf.Sign(dir.x), 0), 1.3f, true);
+                                        weapon.firstChunk.vel = dir * spit_force;
                                     }
                                 }
                             }
@@ -433,7 +433,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                         }
                         else
                         {
-                            self.room.AddObject(new LizardSpit(a, dir * (float)spit_force, self));
+                            self.room.AddObject(new LizardSpit(a, dir * spit_force, self));
                         }
                         self.AI.redSpitAI.delay = spit_speed;
                         self.bodyChunks[2].pos -= dir * 8f;
@@ -460,7 +460,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                 targetRotation = 0f;
                 if (!self.applyGravity)
                 {
-                    float num = 1f - (float)self.LegsGripping / 4f;
+                    float num = 1f - self.LegsGripping / 4f;
                     for (int i = 0; i < 3; i++)
                     {
                         self.bodyChunks[i].vel *= num;
@@ -489,6 +489,6 @@ public class MoreSpitTypes : BaseUnityPlugin
 
     public static void MakeSpearNeedle(Spear spear)
     {
-        spear.Spear_makeNeedle((UnityEngine.Random.Range(0, 3)), true);
+        spear.Spear_makeNeedle(Random.Range(0, 3), true);
     }
 }
