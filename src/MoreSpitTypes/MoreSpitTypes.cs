@@ -176,9 +176,9 @@ public class MoreSpitTypes : BaseUnityPlugin
     private static void LizardAI_LizardSpitTracker_Update(On.LizardAI.LizardSpitTracker.orig_Update orig, LizardAI.LizardSpitTracker self)
     {
         orig.Invoke(self);
-        if (SpitLimits.TryGetValue(self.lizardAI.creature, out SpitLimit spit_cap))
+        if (SpitLimits.TryGetValue(self.lizardAI.creature, out SpitLimit spit))
         {
-            if (spit_cap.spit <= 0)
+            if (spit.spit <= 0)
             {
                 self.wantToSpit = false;
                 self.spitting = false;
@@ -227,11 +227,11 @@ public class MoreSpitTypes : BaseUnityPlugin
                 }
                 if (self.AI.redSpitAI.delay < 1)
                 {
-                    Vector2 a = self.bodyChunks[0].pos + Custom.DirVec(self.bodyChunks[1].pos, self.bodyChunks[0].pos) * 10f;
-                    Vector2 dir = Custom.DirVec(a, pos.Value);
+                    Vector2 mouthPos = self.bodyChunks[0].pos + Custom.DirVec(self.bodyChunks[1].pos, self.bodyChunks[0].pos) * 10f;
+                    Vector2 dir = Custom.DirVec(mouthPos, pos.Value);
                     if (Vector2.Dot(dir, Custom.DirVec(self.bodyChunks[1].pos, self.bodyChunks[0].pos)) > 0.3f)
                     {
-                        self.room.PlaySound(SoundID.Red_Lizard_Spit, a);
+                        self.room.PlaySound(SoundID.Red_Lizard_Spit, mouthPos);
                         if (DataManager.configged[type_ind].extraData[spitInd] != "Spit")
                         {
                             AbstractPhysicalObject item = null;
@@ -331,17 +331,17 @@ public class MoreSpitTypes : BaseUnityPlugin
                             }
                             else 
                             {
-                                bool flagc = false;
+                                bool isCreature = false;
                                 for (int j = 0; j < ExtEnum<CreatureTemplate.Type>.values.Count; j++)
                                 {
                                     if (ExtEnum<CreatureTemplate.Type>.values.entries[j] == DataManager.configged[type_ind].extraData[spitInd])
                                     {
-                                        flagc = true;
+                                        isCreature = true;
                                         break;
                                     }
                                 }
 
-                                if (flagc)
+                                if (isCreature)
                                 {
                                     item = new AbstractCreature(self.room.world, StaticWorld.GetCreatureTemplate(new CreatureTemplate.Type(DataManager.configged[type_ind].extraData[spitInd], false)), null, self.coord, self.room.game.GetNewID());
                                 }
@@ -433,7 +433,7 @@ public class MoreSpitTypes : BaseUnityPlugin
                         }
                         else
                         {
-                            self.room.AddObject(new LizardSpit(a, dir * spit_force, self));
+                            self.room.AddObject(new LizardSpit(mouthPos, dir * spit_force, self));
                         }
                         self.AI.redSpitAI.delay = spit_speed;
                         self.bodyChunks[2].pos -= dir * 8f;
@@ -460,10 +460,10 @@ public class MoreSpitTypes : BaseUnityPlugin
                 targetRotation = 0f;
                 if (!self.applyGravity)
                 {
-                    float num = 1f - self.LegsGripping / 4f;
+                    float velocityKept = 1f - self.LegsGripping / 4f;
                     for (int i = 0; i < 3; i++)
                     {
-                        self.bodyChunks[i].vel *= num;
+                        self.bodyChunks[i].vel *= velocityKept;
                     }
                     if (self.LegsGripping > 0)
                     {

@@ -30,7 +30,7 @@ namespace MoreSpitTypes
             base.InitializeAfterOthers();
             MoreSpitTypes.SetTypes();
             LizardCustomizerOI LC = LizardCustomizerOI.lizardCustomizerOI;
-            ConfigurableInfo NM = null;
+            ConfigurableInfo noInfo = null;
             for (int i = 0; i < LC.Tabs[LC.AbilitiesTab].items.Count; i++)
             {if (LC.Tabs[LC.AbilitiesTab].items.ElementAt(i) is OpLabel && (LC.Tabs[LC.AbilitiesTab].items.ElementAt(i) as OpLabel).text == "Spit")
                 { (LC.Tabs[LC.AbilitiesTab].items.ElementAt(i) as OpLabel).text = "-----------------Spit-----------------";
@@ -41,22 +41,22 @@ namespace MoreSpitTypes
             }
 
             Vector2 vector = LC.spit.GetPos() + new Vector2(7, -60);
-            spitSpeed = new OpHackedDragger(LC.config.Bind("", 0, NM), vector);
+            spitSpeed = new OpHackedDragger(LC.config.Bind("", 0, noInfo), vector);
             LC.Tabs[LC.AbilitiesTab].AddItems(spitSpeed, new OpLabel(vector.x - 2, vector.y + 20, "Delay"));
 
             vector += new Vector2(50, 0);
-            spitForce = new OpHackedDragger(LC.config.Bind("", 0, NM), vector);
+            spitForce = new OpHackedDragger(LC.config.Bind("", 0, noInfo), vector);
             LC.Tabs[LC.AbilitiesTab].AddItems(spitForce, new OpLabel(vector.x - 3, vector.y + 20, "Force"));
 
             vector += new Vector2(50, 0);
-            spitLifeTime = new OpHackedDragger(LC.config.Bind("", 0, NM), vector);
+            spitLifeTime = new OpHackedDragger(LC.config.Bind("", 0, noInfo), vector);
             LC.Tabs[LC.AbilitiesTab].AddItems(spitLifeTime, new OpLabel(vector.x - 4, vector.y + 20, "Linger"));
 
             vector += new Vector2(50, 0);
-            spitCapacity = new OpHackedDragger(LC.config.Bind("", 0, NM), vector);
+            spitCapacity = new OpHackedDragger(LC.config.Bind("", 0, noInfo), vector);
             LC.Tabs[LC.AbilitiesTab].AddItems(spitCapacity, new OpLabel(vector.x - 12, vector.y + 20, "Capacity"));
 
-            spitType = new OpComboBox(LC.config.Bind("", "spitType", NM), LC.spit.GetPos() + new Vector2(0, -20), 200, MoreSpitTypes.spitTypeList);
+            spitType = new OpComboBox(LC.config.Bind("", "spitType", noInfo), LC.spit.GetPos() + new Vector2(0, -20), 200, MoreSpitTypes.spitTypeList);
             LC.Tabs[LC.AbilitiesTab].AddItems(spitType);
             LC.spit.greyedOut = true;
             LC.spit.pos = new Vector2(0, 2000);
@@ -79,13 +79,13 @@ namespace MoreSpitTypes
             base.Update();
             //recolor because it doesn't have OnOpenChanged like other opcheckboxes for some reason
 
-            bool lifetime = spitLifeTime.GetValueInt() == 0;
-            spitLifeTime.colorEdge = lifetime ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
-            spitLifeTime.colorText = lifetime ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
+            bool noLifeTime = spitLifeTime.GetValueInt() == 0;
+            spitLifeTime.colorEdge = noLifeTime ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
+            spitLifeTime.colorText = noLifeTime ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
 
-            bool capacity = spitCapacity.GetValueInt() == 0;
-            spitCapacity.colorEdge = capacity ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
-            spitCapacity.colorText = capacity ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
+            bool noCapacity = spitCapacity.GetValueInt() == 0;
+            spitCapacity.colorEdge = noCapacity ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
+            spitCapacity.colorText = noCapacity ? MenuColorEffect.rgbDarkGrey : MenuColorEffect.rgbMediumGrey;
 
         }
         public override void SaveToConfigged(string type)
