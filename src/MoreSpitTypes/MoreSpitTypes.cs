@@ -10,8 +10,6 @@ using System.Security.Permissions;
 using System.Security;
 using System.Runtime.CompilerServices;
 using AbstractType = AbstractPhysicalObject.AbstractObjectType;
-using MSCType = MoreSlugcats.MoreSlugcatsEnums.AbstractObjectType;
-using OracleType = DataPearl.AbstractDataPearl.DataPearlType;
 
 // Allows access to private members
 #pragma warning disable CS0618

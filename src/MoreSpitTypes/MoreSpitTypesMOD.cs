@@ -4,7 +4,6 @@ using System.Security.Permissions;
 using System.Linq;
 using UnityEngine;
 using LizardCustomizer;
-using System.Reflection.Emit;
 using Menu;
 using Menu.Remix.MixedUI;
 using Menu.Remix.MixedUI.ValueTypes;
@@ -13,7 +12,6 @@ using Menu.Remix.MixedUI.ValueTypes;
 
 [module: UnverifiableCode]
 
-#pragma warning disable CS0618
 [assembly: SecurityPermission(SecurityAction.RequestMinimum, SkipVerification = true)]
 
 namespace MoreSpitTypes
